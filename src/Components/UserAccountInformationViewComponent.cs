@@ -47,7 +47,8 @@ namespace GALREVAN.MvcModules.UserAuth.Components
                 GroupName = idmUser.GroupName,
                 GroupType = idmUser.GroupType,
                 Address = idmUser.UserDetail.Address,
-                AvatarUrl = idmUser.AvatarUrl
+                AvatarUrl = idmUser.AvatarUrl,
+                ErrorMessage = errorMessage
             };
             return View(viewPath, model);
         }

@@ -140,7 +140,7 @@ public class UserAccountInformationController : BaseMvcController
         {
             _logger.LogError(ex, "");
 
-            var url = "/" + returnUrl; 
+            var url = "/" + returnUrl + "?error=" + Uri.EscapeDataString(ex.Message);
             return LocalRedirect(url);
         }
     }

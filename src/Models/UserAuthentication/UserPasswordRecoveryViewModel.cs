@@ -1,0 +1,11 @@
+using GALREVAN.Framework.MvcModules;
+using GALREVAN.PortalMng.Business.Models;
+
+namespace GALREVAN.MvcModules.UserAuth.Models.UserAuthentication;
+
+public class UserPasswordRecoveryViewModel : ModuleViewModel
+{
+    public string ErrorMessage { get; set; }
+    public string ReturnUrl { get; set; }
+    public WebPortalSetting PortalSetting { get; set; }
+}

@@ -1,0 +1,3 @@
+namespace GALREVAN.MvcModules.UserAuth.Models.UserAuthentication;
+
+public class UserRequestModel;
