@@ -9,6 +9,7 @@ namespace Tests;
 public class AccountTests : IDisposable
 {
     private const string AnId = "11111111-1111-1111-1111-111111111111";
+    private const string BinhId = "22222222-2222-2222-2222-222222222222";
     private const string ApplicationId = "6f1c2a9e-3b4d-4c5e-8f70-112233445566";
     private static readonly byte[] Png = Convert.FromBase64String(
         "iVBORw0KGgoAAAANSUhEUgAAAAEAAAABCAIAAACQd1PeAAAADElEQVR4nGP4z8AAAAMBAQDJ/pLvAAAAAElFTkSuQmCC");
@@ -26,19 +27,20 @@ public class AccountTests : IDisposable
     private async Task SignInAsAn() =>
         Assert.Equal(HttpStatusCode.Redirect, (await _client.GetAsync($"/sign-in/{AnId}")).StatusCode);
 
-    private Task<HttpResponseMessage> Post(string email, string phone, string fileName, byte[] file)
+    private Task<HttpResponseMessage> Post(string email, string phone, string fileName, byte[] file,
+        string userId = AnId, string birthdate = "02/03/1991", string returnUrl = "thong-tin-ca-nhan")
     {
         var form = new MultipartFormDataContent
         {
-            { new StringContent(AnId), "UserId" },
+            { new StringContent(userId), "UserId" },
             { new StringContent("an.nguyen"), "UserName" },
             { new StringContent("Le Van Moi"), "Name" },
             { new StringContent(email), "Email" },
             { new StringContent(phone), "PhoneNumber" },
             { new StringContent("9 Hung Vuong"), "Address" },
             { new StringContent("2"), "Gender" },
-            { new StringContent("02/03/1991"), "Birthdate" },
-            { new StringContent("thong-tin-ca-nhan"), "returnUrl" },
+            { new StringContent(birthdate), "Birthdate" },
+            { new StringContent(returnUrl), "returnUrl" },
             { new ByteArrayContent(file), "AvatarFile", fileName }
         };
         return _client.PostAsync("/account-information", form);
@@ -87,6 +89,21 @@ public class AccountTests : IDisposable
         Assert.Contains("value=\"02/03/1991\"", defaultView);
         var avatarUrl = Regex.Match(defaultView, "<img src=\"(/uploads/[^\"]+\\.png)\"").Groups[1].Value;
         Assert.Equal(Png, await _client.GetByteArrayAsync(avatarUrl));
+    }
+
+    [Fact]
+    public async Task Save_ChangesOnlyTheSignedInUserKeepsBirthdateLeftEmptyAndTakesSlashedReturnUrl()
+    {
+        await SignInAsAn();
+
+        var response = await Post("moi@example.com", "0909000009", "anh.png", Png, BinhId, "", "/tai-khoan");
+
+        Assert.Equal("/tai-khoan", response.Headers.Location?.OriginalString);
+        var html = await _client.GetStringAsync("/tai-khoan");
+        Assert.Contains("value=\"Le Van Moi\"", html);
+        Assert.Contains("value=\"20/05/1990\"", html);
+        Assert.Equal(HttpStatusCode.Redirect, (await _client.GetAsync($"/sign-in/{BinhId}")).StatusCode);
+        Assert.Contains("value=\"Tran Thi Binh\"", await _client.GetStringAsync("/tai-khoan"));
     }
 
     [Theory]

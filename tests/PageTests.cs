@@ -30,7 +30,7 @@ public class PageTests : IDisposable
     [InlineData(null, null, false)]
     [InlineData("an.nguyen", null, false)]
     [InlineData(null, "mk123", false)]
-    public async Task Login_FillsRememberedCredentialsErrorReturnUrlAndProviders(string username, string password, bool ticked)
+    public async Task Login_FillsRememberedUserNameButNeverPasswordErrorReturnUrlAndProviders(string username, string password, bool ticked)
     {
         var cookies = new List<string>();
         if (username is not null) cookies.Add("username=" + Base64(username));
@@ -41,7 +41,7 @@ public class PageTests : IDisposable
         string Field(string name, string type, string value) =>
             $"name=\"{name}\" type=\"{type}\" class=\"form-control\"" + (value is null ? " />" : $" value=\"{value}\" />");
         Assert.Contains(Field("Username", "text", username), html);
-        Assert.Contains(Field("Password", "password", password), html);
+        Assert.Contains(Field("Password", "password", null), html);
         Assert.Equal(ticked, html.Contains("checked=\"checked\""));
         Assert.Contains("<div class=\"alert alert-danger\">Sai mat khau</div>", html);
         Assert.Contains("name=\"ReturnUrl\" value=\"/x\"", html);

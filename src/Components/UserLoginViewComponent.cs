@@ -45,10 +45,6 @@ namespace GALREVAN.MvcModules.UserAuth.Components
             {
                 model.Username = System.Text.Encoding.UTF8.GetString(Convert.FromBase64String(username));
             }
-            if (!String.IsNullOrEmpty(password))
-            {
-                model.Password = System.Text.Encoding.UTF8.GetString(Convert.FromBase64String(password));
-            }
             if (!String.IsNullOrEmpty(username) && !String.IsNullOrEmpty(password))
             {
                 model.RememberMe = true;

@@ -71,7 +71,7 @@ public class UserAccountInformationController : BaseMvcController
             var actor = new RequestUser
             {
                 ApplicationId = appId,
-                UserId = userAccountInformationViewModel.UserId,
+                UserId = Guid.Parse(HttpContext.User.FindFirstValue(ClaimTypes.NameIdentifier)),
                 UserName = userAccountInformationViewModel.UserName,
                 FullName = userAccountInformationViewModel.Name,
                 IsSuperUser = false
@@ -97,7 +97,7 @@ public class UserAccountInformationController : BaseMvcController
                 }
             }
 
-            DateTime.TryParseExact(userAccountInformationViewModel.Birthdate, "dd/MM/yyyy",
+            var isBirthdateValid = DateTime.TryParseExact(userAccountInformationViewModel.Birthdate, "dd/MM/yyyy",
             CultureInfo.InvariantCulture,
             DateTimeStyles.None,
             out var dateBirthDate);
@@ -107,7 +107,7 @@ public class UserAccountInformationController : BaseMvcController
                 actor.UserId,
                 new UserUpdateRequestModel
                 {
-                    Id = userAccountInformationViewModel.UserId,
+                    Id = actor.UserId,
                     AvatarUrl = userAccountInformationViewModel.AvatarUrl,
                     Name = userAccountInformationViewModel.Name,
                     Email = userAccountInformationViewModel.Email,
@@ -116,7 +116,7 @@ public class UserAccountInformationController : BaseMvcController
                     {
                         Address = userAccountInformationViewModel.Address,
                         Gender = userAccountInformationViewModel.Gender,
-                        Birthdate = dateBirthDate
+                        Birthdate = isBirthdateValid ? dateBirthDate : (await _userService.FindAsync(appId, actor.UserId))?.UserDetail?.Birthdate
                     },
                     IsActive = true
                 }, actor);
@@ -130,17 +130,17 @@ public class UserAccountInformationController : BaseMvcController
                     returnUrl = "/";
                 }
                 TempData["statusUpdateAccount"] = "success";
-                return LocalRedirect("/" + returnUrl);
+                return LocalRedirect("/" + returnUrl.TrimStart('/'));
             }
 
-            var url = "/" + returnUrl;
+            var url = "/" + returnUrl?.TrimStart('/');
             return LocalRedirect(url);
         }
         catch (Exception ex)
         {
             _logger.LogError(ex, "");
 
-            var url = "/" + returnUrl + "?error=" + Uri.EscapeDataString(ex.Message);
+            var url = "/" + returnUrl?.TrimStart('/') + "?error=" + Uri.EscapeDataString(ex.Message);
             return LocalRedirect(url);
         }
     }
