@@ -42,7 +42,7 @@ public class CooperativeFormRegisterComponent : ViewComponent
         Guid appId = Guid.Parse(_configuration["ApiSettings:ApplicationId"]);
         var portalSetting = await _portalSettingService.GetPortalSetting(appId);
         var webPortalSetting = portalSetting as WebPortalSetting;
-        string adminUrl = webPortalSetting?.LoginPageUrl;
+        string loginUrl = webPortalSetting?.LoginPageUrl;
         
         var enterpriseTypeQueryModel = BuildBaseCategoryQueryModel("enterprise-type");
         var listEnterprise= await _baseCategoryService.GetAllAsync(appId, enterpriseTypeQueryModel.Type,
@@ -56,17 +56,17 @@ public class CooperativeFormRegisterComponent : ViewComponent
         var listCategoryActivity= await _baseCategoryService.GetAllAsync(appId, categoryActivityFieldQueryModel.Type,
            categoryActivityFieldQueryModel, new RequestUser());
 
-        var auth = AutoMapperUtils.AutoMap<District, DistrictResponseModel>
+        var districts = AutoMapperUtils.AutoMap<District, DistrictResponseModel>
             (await _districtService.GetAllAsync(BuildDistrictQueryModel()));
 
         var viewModel = new CooperativeFormRegisterViewModel(listEnterprise.Content,
                listCategoryBusinessIndustry.Content,
                listCategoryActivity.Content,
-               auth.Content,
+               districts.Content,
                new UserRequestModel(),
-               adminUrl);
+               loginUrl);
 
-        var viewMvc = $"~/Views/PortalModules/UserRegister/CooperativeRegister.cshtml";
+        var viewMvc = "~/Views/PortalModules/UserRegister/CooperativeRegister.cshtml";
 
         return View(viewMvc, viewModel);
     }
