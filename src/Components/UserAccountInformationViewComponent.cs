@@ -23,7 +23,6 @@ namespace GALREVAN.MvcModules.UserAuth.Components
         public async Task<IViewComponentResult> InvokeAsync(ModuleViewModel moduleViewModel)
         {
             var errorMessage = HttpContext.Request.Query["error"];
-            var returnUrl = HttpContext.Request.Query["returnUrl"];
             var viewPath = GetViewPath(moduleViewModel, "UserAccountInformation", "UserAccountInformation.cshtml");
             var userId = GetUserId();
             var appId = Guid.Parse(_configuration["ApiSettings:ApplicationId"]);

@@ -41,8 +41,8 @@ namespace GALREVAN.MvcModules.UserAuth.Components
             model.UserDetail = new Identity.DB.Entities.UserDetail() { Gender = 1 };
             model.TypeObj = UserTypeEnum.Staff;
             model.PortalSetting = portalSetting;
-            var viewPath = "UserRegister";
-            var view = GetViewPath(viewModel, viewPath, $"{viewPath}.cshtml");
+            var viewName = "UserRegister";
+            var view = GetViewPath(viewModel, viewName, $"{viewName}.cshtml");
             return View(view, model);
         }
     }
